@@ -1,0 +1,5 @@
+using UnityEngine;
+//script for canvas
+public class LivesLoad : MonoBehaviour {
+
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Money : MonoBehaviour {
+	private MainCubeScript Hero;
+	[SerializeField]
+	private GameObject particleSystem;
+
+	void Start () {
+		Hero = GameObject.Find ("Skin1").GetComponent<MainCubeScript>();
+		particleSystem.SetActive (false);
+	}
+
+	void OnTriggerEnter2D (Collider2D other){
+		if (other.tag == "Player") {
+			if (SoundManager.Coin!=null) {
+				SoundManager.Coin.Play ();
+			}
+			// Destroy takes effect at the end of the frame, so the particle child is still turned
+			// on and the score still counted.
+			Destroy (gameObject);
+			particleSystem.SetActive (true);
+			Hero.Score++;
+		}
+	}
+}
