@@ -341,11 +341,11 @@ public class MainCubeScript : MonoBehaviour {
 			if (noCheat) {
 				//Interstial
 				if (AdsManager.InterstitialAdsTimeRestored ()) {
-					if (AdsManager.AdsTimeRestored ()) {
+					if (AdsManager.AdsTimeRestored () && CanShowAds ()) {
 						Debug.Log ("Interstitial");
 						HZInterstitialAd.Show ();
-						// Interstitials need both ad timers to have elapsed, and showing one
-						// restarts the interstitial timer with 120.
+						// Interstitials need both ad timers to have elapsed and a level past 1.5,
+						// and showing one restarts the interstitial timer with 120.
 						AdsManager.SetInterstitialAdsRestore (120);
 					}
 				}

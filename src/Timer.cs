@@ -63,7 +63,7 @@ public class Timer : MonoBehaviour{
         StartCoroutine(Idle());
     }
 
-    public static int CurrentLives() { return 9999; }
+    public static int CurrentLives() { return PlayerPrefs.GetInt("Lives"); }
 
     public static void SetDateRestore(){
 
