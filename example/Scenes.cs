@@ -26,7 +26,6 @@ public static class Scenes {
 	}
 
 	static void Build (Scene scene, LoadSceneMode mode) {
-		Sounds ();
 		if (scene.name == "UI_home") {
 			Home ();
 		} else if (scene.name == "UI_worlds") {
@@ -103,7 +102,9 @@ public static class Scenes {
 		Button<PlusLives> ("PlusLives", null);
 	}
 
+	// The home screen, where the game starts, holds the SoundManager whose sources the later scenes share.
 	public static void Home () {
+		Sounds ();
 		Backgrounds ();
 		Button<ButtonPlay> ("Play", null, "Play");
 		SpriteRenderer home = Make<SpriteRenderer> ("btnHome");

@@ -22,7 +22,7 @@ public class Cannon : MonoBehaviour
         if (rocket1.transform.rotation.eulerAngles.z == 270)
             x = (Mathf.Abs(rocketstartpos.x) + 20) / 2;
         else
-            x = (Mathf.Abs(rocketstartpos.x) + 46) / 2;
+            x = (Mathf.Abs(rocketstartpos.x) + 47) / 2;
     }
 
     void Update()

@@ -39,9 +39,9 @@ public class Elevator : MonoBehaviour
             // The speed is reset from StartSpeed, not added, so each contact frame doesn't build
             // on the last.
             if (z == 0)
-                Hero.Speed = Hero.Speed > 0 ? Hero.StartSpeed - 10f : -Hero.StartSpeed - 10;
+                Hero.Speed = Hero.Speed > 0 ? Hero.StartSpeed - 10f : -Hero.StartSpeed + 10;
             if (z == 180)
-                Hero.Speed = Hero.Speed > 0 ? Hero.StartSpeed + 10f : -Hero.StartSpeed + 10;
+                Hero.Speed = Hero.Speed > 0 ? Hero.StartSpeed + 10f : -Hero.StartSpeed - 10;
         }
     }
 

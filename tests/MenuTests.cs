@@ -161,6 +161,7 @@ public class MenuTests {
 		PlayerPrefs.SetInt ("Score level1.1", 3);
 		PlayerPrefs.SetInt ("Score level1.2", 1);
 		PlayerPrefs.SetInt ("Completed level1.1", 1);
+		Scenes.Sounds ();
 		Scenes.Open ("UI_worlds");
 		ButtonNextWorld next = Find<ButtonNextWorld> ("NextWorld"), back = Find<ButtonNextWorld> ("BackWorld");
 		Text world = Find<Text> ("WorldText");
