@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -14,19 +13,15 @@ public static class Program {
 		return GameObject.Find (name).GetComponent<Text> ();
 	}
 
-	static string Active (string parent) {
-		return string.Join (" ", GameObject.Find (parent).transform.Cast<Transform> ().Where (t => t.gameObject.activeSelf).Select (t => t.name));
-	}
-
 	public static void Main () {
 		Scenes.Open ("UI_home");
-		Console.WriteLine ("Home: lives " + TextOf ("textLives").text + ", background " + Active ("Bg"));
+		Console.WriteLine ("Home: lives " + TextOf ("textLives").text + ", background " + Scenes.Shown ("Bg"));
 
 		GameObject.Find ("Play").GetComponent<ButtonPlay> ().Play ();
 		Engine.Frame ();
 		Engine.Frame ();
 		Console.WriteLine (SceneManager.GetActiveScene ().name + ": " + GameObject.Find ("World").transform.GetChild (3).GetComponent<Text> ().text
-			+ ", stars " + TextOf ("MoneyCount").text + ", open levels " + Active ("LevelButtons"));
+			+ ", stars " + TextOf ("MoneyCount").text + ", open levels " + Scenes.Shown ("LevelButtons"));
 
 		GameObject.Find ("Level1").GetComponent<ButtonLevel> ().onClick ();
 		Engine.Frame ();

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -23,6 +24,19 @@ public static class Scenes {
 		SceneManager.LoadScene (scene);
 		Engine.Frame ();
 		Engine.Frame ();
+	}
+
+	public static void Frames (int count) {
+		for (int i = 0; i < count; i++) {
+			Engine.Frame ();
+		}
+	}
+
+	/// <summary>
+	/// The names of the object's active children, in order.
+	/// </summary>
+	public static string Shown (string parent) {
+		return string.Join (" ", GameObject.Find (parent).transform.Cast<Transform> ().Where (t => t.gameObject.activeSelf).Select (t => t.name));
 	}
 
 	static void Build (Scene scene, LoadSceneMode mode) {

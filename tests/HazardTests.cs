@@ -17,12 +17,6 @@ public class HazardTests {
 		return Cube ().GetComponent<MainCubeScript> ();
 	}
 
-	static void Frames (int count) {
-		for (int i = 0; i < count; i++) {
-			Engine.Frame ();
-		}
-	}
-
 	// A collision message from the cube, as the engine sends it to the hazard.
 	static void Touch (Component hazard, string message) {
 		hazard.gameObject.SendMessage (message, new Collision2D { gameObject = Cube () });
@@ -125,7 +119,7 @@ public class HazardTests {
 		Collider2D cube = Cube ().GetComponent<Collider2D> ();
 		for (int press = 0; press < 2; press++) {
 			button.gameObject.SendMessage ("OnTriggerEnter2D", cube);
-			Frames (40);
+			Scenes.Frames (40);
 			Assert.True (cap.localPosition.y < 0f);
 			Assert.Equal (-1.5f, light.localPosition.z);
 			foreach (Transform part in parts) {
@@ -133,11 +127,11 @@ public class HazardTests {
 				Assert.InRange (part.localScale.y, 0.1f, 0.17f);
 			}
 			// Still open near the end of the 3.5 s timer; a press while closing is ignored.
-			Frames (150);
+			Scenes.Frames (150);
 			Assert.True (parts [0].position.y < 0f);
-			Frames (30);
+			Scenes.Frames (30);
 			button.gameObject.SendMessage ("OnTriggerEnter2D", cube);
-			Frames (100);
+			Scenes.Frames (100);
 			Assert.Equal (0f, cap.localPosition.y);
 			Assert.Equal (1.5f, light.localPosition.z);
 			for (int i = 0; i < 3; i++) {
@@ -226,11 +220,11 @@ public class HazardTests {
 		Assert.Single (bricks, b => b.activeSelf);
 		Assert.True (box.enabled);
 		Touch (ice, "OnCollisionEnter2D");
-		Frames (60);
+		Scenes.Frames (60);
 		Assert.False (box.enabled);
-		Frames (140);
+		Scenes.Frames (140);
 		Assert.False (box.enabled);
-		Frames (60);
+		Scenes.Frames (60);
 		Assert.Single (bricks, b => b.activeSelf);
 		Assert.True (box.enabled);
 	}
@@ -246,9 +240,9 @@ public class HazardTests {
 		Pieces (ice.transform, "st3", 3);
 		Engine.Frame ();
 		Touch (ice, "OnCollisionEnter2D");
-		Frames (30);
+		Scenes.Frames (30);
 		Assert.False (box.enabled);
-		Frames (300);
+		Scenes.Frames (300);
 		Assert.True (box.enabled);
 		Assert.Equal (new Vector3 (5f, 2f, 0f), ice.transform.position);
 	}
@@ -266,13 +260,13 @@ public class HazardTests {
 		Transform t = platform.transform;
 		t.localPosition = new Vector3 (0f, 30f, 0f);
 		t.localScale = new Vector3 (3f, 1f, 1f);
-		Frames (50);
+		Scenes.Frames (50);
 		Assert.Equal (1f, t.localScale.x);
 		Assert.True (t.localPosition.x > 4f);
 		camera.transform.position = new Vector3 (0f, 21f, -10f);
-		Frames (20);
+		Scenes.Frames (20);
 		Assert.Equal (1f, t.localScale.x);
-		Frames (40);
+		Scenes.Frames (40);
 		Assert.Equal (3f, t.localScale.x);
 		Assert.Equal (new Vector3 (0f, 30f, 0f), t.localPosition);
 		Assert.False (platform.enabled);
@@ -294,7 +288,7 @@ public class HazardTests {
 		Assert.False (Hero ().Grounded);
 		Assert.True (teleport.transform.localScale.x > 1f && exit.localScale.x > 1f);
 		teleport.gameObject.SendMessage ("OnTriggerExit2D", cube);
-		Frames (30);
+		Scenes.Frames (30);
 		Assert.Equal (new Vector3 (1f, 1f, 1f), teleport.transform.localScale);
 		Assert.Equal (new Vector3 (1f, 1f, 1f), exit.localScale);
 	}
@@ -311,7 +305,7 @@ public class HazardTests {
 		}
 		Assert.Equal (-25f, rb.velocity.x);
 		Input.Press (KeyCode.Mouse0);
-		Frames (2);
+		Scenes.Frames (2);
 		Assert.Equal (52f, rb.velocity.y, 3);
 		Assert.Equal (-25f, rb.velocity.x);
 	}

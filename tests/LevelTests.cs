@@ -22,12 +22,6 @@ public class LevelTests {
 		return SceneManager.GetActiveScene ().name;
 	}
 
-	static void Frames (int count) {
-		for (int i = 0; i < count; i++) {
-			Engine.Frame ();
-		}
-	}
-
 	static void Click (string name) {
 		GameObject.Find (name).SendMessage ("OnClick", null);
 	}
@@ -47,7 +41,7 @@ public class LevelTests {
 	// The cube reaches the finish, and the end screen runs until its buttons show.
 	static void Win () {
 		Hero ().gameObject.SendMessage ("OnTriggerEnter2D", GameObject.Find ("Finish").GetComponent<Collider2D> ());
-		Frames (150);
+		Scenes.Frames (150);
 	}
 
 	[Fact]
@@ -129,9 +123,9 @@ public class LevelTests {
 			Assert.False (SoundManager.Music.isPlaying);
 			Assert.False (hero.GetComponent<Collider2D> ().enabled);
 			Assert.False (GameObject.Find ("Ground").GetComponent<Collider2D> ().enabled);
-			Frames (45);
+			Scenes.Frames (45);
 			Assert.False (hero.winLevel.activeSelf);
-			Frames (6);
+			Scenes.Frames (6);
 			Assert.True (hero.winLevel.activeSelf);
 			Assert.Equal (1, PlayerPrefs.GetInt ("level1.2death"));
 			// No ad moment stored: both timers allow, but level 1.2 shows none.
@@ -151,7 +145,7 @@ public class LevelTests {
 			Scenes.Open ("level2.1");
 			AdsManager.SetAdsRestore (-1);
 			Die ("Spike");
-			Frames (60);
+			Scenes.Frames (60);
 			Assert.False (AdsManager.InterstitialAdsTimeRestored ());
 		} finally {
 			Console.SetOut (console);
@@ -193,7 +187,7 @@ public class LevelTests {
 		Scenes.Open ("level1.2");
 		end = Hero ().winLevel.GetComponent<LevelCanvas> ();
 		Die ("Spike");
-		Frames (200);
+		Scenes.Frames (200);
 		Assert.Equal ("failed", end.text.text);
 		Assert.Equal (2, PlayerPrefs.GetInt ("Score level1.2"));
 		Assert.True (end.buttons_dead.activeSelf);
@@ -205,13 +199,13 @@ public class LevelTests {
 		Scenes.Open ("level1.2");
 		PauseButton pause = GameObject.Find ("Pause").GetComponent<PauseButton> ();
 		pause.OnClick ();
-		Frames (20);
+		Scenes.Frames (20);
 		Assert.Equal (0f, Time.timeScale);
 		Assert.True (pause.pausecanv.activeSelf);
 		Assert.Equal (0f, pause.pausecanv.transform.localPosition.y);
 
 		Click ("Resume");
-		Frames (20);
+		Scenes.Frames (20);
 		Assert.Equal (1f, Time.timeScale);
 		Assert.False (pause.pausecanv.activeSelf);
 
@@ -242,7 +236,7 @@ public class LevelTests {
 		PlayerPrefs.SetInt ("Lives", 2);
 		MainCubeScript hero = Hero ();
 		Input.Press (KeyCode.R);
-		Frames (2);
+		Scenes.Frames (2);
 		Assert.True (hero == null);
 		Assert.Equal ("level1.2", Scene ());
 
@@ -250,7 +244,7 @@ public class LevelTests {
 		Click ("Pause");
 		Engine.Frame ();
 		Click ("PauseRestart");
-		Frames (2);
+		Scenes.Frames (2);
 		Assert.Equal (1, PlayerPrefs.GetInt ("Lives"));
 		Assert.True (hero == null);
 		Assert.Equal ("level1.2", Scene ());

@@ -44,7 +44,7 @@ public class LivesTests {
 		return GameObject.Find ("Canvas").transform.GetChild (0).gameObject;
 	}
 
-	static NoLives Popup () {
+	static NoLives Canvas () {
 		return GameObject.Find ("Canvas").GetComponent<NoLives> ();
 	}
 
@@ -107,12 +107,12 @@ public class LivesTests {
 		Assert.Equal (1f, window.localScale.x);
 		Assert.Equal ("Restore lives?", Text ("YouDontHave"));
 		Assert.Equal ("+3", Text ("AdsText"));
-		Popup ().CloseClick ();
+		Canvas ().CloseClick ();
 		Assert.False (PopUp ().activeSelf);
 		PlusLives plus = GameObject.Find ("PlusLives").GetComponent<PlusLives> ();
 		plus.OnClick ();
 		Assert.True (PopUp ().activeSelf);
-		Popup ().CloseClick ();
+		Canvas ().CloseClick ();
 		PlayerPrefs.SetInt ("Lives", 5);
 		plus.OnClick ();
 		Assert.False (PopUp ().activeSelf);
@@ -132,7 +132,7 @@ public class LivesTests {
 	[Fact]
 	public void ACompletedVideoRefillsLivesShutsThePopupAndHoldsAdsBack () {
 		Open ("UI_worlds", 0);
-		Popup ().ClickVideo ();
+		Canvas ().ClickVideo ();
 		HZIncentivizedAd.Report ("incentivized_result_incomplete", "");
 		Assert.Equal (0, PlayerPrefs.GetInt ("Lives"));
 		Assert.Equal ("0", Text ("textLives"));

@@ -15,17 +15,6 @@ public class MenuTests {
 		return GameObject.Find (name).GetComponent<T> ();
 	}
 
-	// The names of the object's active children, in order.
-	static string Shown (string parent) {
-		return string.Join (" ", GameObject.Find (parent).transform.Cast<Transform> ().Where (t => t.gameObject.activeSelf).Select (t => t.name));
-	}
-
-	static void Frames (int count) {
-		for (int i = 0; i < count; i++) {
-			Engine.Frame ();
-		}
-	}
-
 	static AudioSource[] Effects () {
 		return new[] { SoundManager.Jump1, SoundManager.Jump2, SoundManager.Jump3, SoundManager.Click, SoundManager.Coin,
 			SoundManager.Death, SoundManager.Lose, SoundManager.Teleport, SoundManager.Tramp, SoundManager.Victory,
@@ -37,12 +26,12 @@ public class MenuTests {
 	public void HomeBackgroundShowsTheFurthestWorld () {
 		PlayerPrefs.SetInt ("Completed level2.10", 1);
 		Scenes.Open ("UI_home");
-		Assert.Equal ("Bg3", Shown ("Bg"));
+		Assert.Equal ("Bg3", Scenes.Shown ("Bg"));
 
 		Engine.Reset ();
 		PlayerPrefs.DeleteAll ();
 		Scenes.Open ("UI_home");
-		Assert.Equal ("Bg1", Shown ("Bg"));
+		Assert.Equal ("Bg1", Scenes.Shown ("Bg"));
 	}
 
 	[Fact]
@@ -79,13 +68,13 @@ public class MenuTests {
 		settings.SettingsClick ();
 		Engine.Frame ();
 		Assert.True (panel.localPosition.x < panelX && panel.localPosition.x > logoX);
-		Frames (30);
+		Scenes.Frames (30);
 		Assert.Equal (logoX, panel.localPosition.x);
 		Assert.Equal (panelX, logo.localPosition.x);
 		Assert.Same (home, image.sprite);
 
 		settings.SettingsClick ();
-		Frames (30);
+		Scenes.Frames (30);
 		Assert.Equal (panelX, panel.localPosition.x);
 		Assert.Equal (logoX, logo.localPosition.x);
 		Assert.Same (sett, image.sprite);
@@ -166,27 +155,27 @@ public class MenuTests {
 		ButtonNextWorld next = Find<ButtonNextWorld> ("NextWorld"), back = Find<ButtonNextWorld> ("BackWorld");
 		Text world = Find<Text> ("WorldText");
 		Assert.Equal ("4/30", Find<Text> ("MoneyCount").text);
-		Assert.Equal ("Level1 Level2", Shown ("LevelButtons"));
-		Assert.Equal (string.Join (" ", Enumerable.Range (3, 8).Select (i => "Lock" + i)), Shown ("Lock"));
+		Assert.Equal ("Level1 Level2", Scenes.Shown ("LevelButtons"));
+		Assert.Equal (string.Join (" ", Enumerable.Range (3, 8).Select (i => "Lock" + i)), Scenes.Shown ("Lock"));
 
 		// Harmless: back at world 1.
 		back.OnClick ();
 		Engine.Frame ();
 		Assert.Equal ("World1", world.text);
 		Assert.Equal ("1", PlayerPrefs.GetString ("world"));
-		Assert.Equal ("Level1 Level2", Shown ("LevelButtons"));
+		Assert.Equal ("Level1 Level2", Scenes.Shown ("LevelButtons"));
 
 		next.OnClick ();
 		Engine.Frame ();
 		Assert.Equal ("World2", world.text);
-		Assert.Equal ("Bg2", Shown ("Bg"));
+		Assert.Equal ("Bg2", Scenes.Shown ("Bg"));
 		Assert.Same (Resources.Load ("Sounds/uptap_music_level_2"), SoundManager.Music.clip);
-		Assert.Equal ("", Shown ("LevelButtons"));
+		Assert.Equal ("", Scenes.Shown ("LevelButtons"));
 		PlayerPrefs.SetInt ("Completed level1.10", 1);
 		back.OnClick ();
 		next.OnClick ();
 		Engine.Frame ();
-		Assert.Equal ("Level1", Shown ("LevelButtons"));
+		Assert.Equal ("Level1", Scenes.Shown ("LevelButtons"));
 
 		// Harmless: next at world 4.
 		next.OnClick ();
@@ -195,7 +184,7 @@ public class MenuTests {
 		Engine.Frame ();
 		Assert.Equal ("World4", world.text);
 		Assert.Equal ("4", PlayerPrefs.GetString ("world"));
-		Assert.Equal ("Bg4", Shown ("Bg"));
+		Assert.Equal ("Bg4", Scenes.Shown ("Bg"));
 	}
 
 	[Fact]
