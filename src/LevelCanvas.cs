@@ -90,15 +90,15 @@ public class LevelCanvas : MonoBehaviour
                         if (child.name == "level_choise_1star")
                         {
                             child.gameObject.SetActive(true);
-                        }
-                        if (child.localScale.x < 82.89884f) 
-                        {
-                            child.localScale += new Vector3(200 * Time.deltaTime, 200 * Time.deltaTime, 0);
-                        }
-                        else
-                        {
-                            child.localScale = new Vector3(82.89884f, 82.89884f, 0);
-                            start2 = true;
+                            if (child.localScale.x < 82.89884f) 
+                            {
+                                child.localScale += new Vector3(200 * Time.deltaTime, 200 * Time.deltaTime, 0);
+                            }
+                            else
+                            {
+                                child.localScale = new Vector3(82.89884f, 82.89884f, 0);
+                                start2 = true;
+                            }
                         }
 
                         break;

@@ -184,6 +184,14 @@ public class LevelTests {
 		Assert.Equal (0f, end.stars.GetChild (2).localScale.x);
 		Assert.True (end.buttons.activeSelf);
 
+		Scenes.Open ("level1.3");
+		end = Hero ().winLevel.GetComponent<LevelCanvas> ();
+		Hero ().Score = 1;
+		Win ();
+		Assert.Equal (82.89884f, end.stars.GetChild (0).localScale.x);
+		Assert.Equal (0f, end.stars.GetChild (1).localScale.x);
+		Assert.Equal (0f, end.stars.GetChild (2).localScale.x);
+
 		Scenes.Open ("level1.2");
 		end = Hero ().winLevel.GetComponent<LevelCanvas> ();
 		Die ("Spike");
