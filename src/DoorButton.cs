@@ -15,6 +15,7 @@ public class DoorButton : MonoBehaviour
     Transform door1, door2, door3, wallpoint, colliderscale, greenLight;
     float dr1pos, dr2pos, dr3pos, startscale;
     Vector3 butstartpos;
+    Vector2 coloffset, colsize;
 
     public float timer;
     bool canclose;
@@ -70,6 +71,8 @@ public class DoorButton : MonoBehaviour
             }
         }
         boxCol = colliderscale.GetComponent<BoxCollider2D>();
+        coloffset = boxCol.offset;
+        colsize = boxCol.size;
     }
 
     void OnTriggerStay2D(Collider2D col)
@@ -119,15 +122,15 @@ public class DoorButton : MonoBehaviour
     void OpenCollider()
     {
         // The collider shrinks every frame the door opens, with no floor, and grows back every
-        // frame it closes.
+        // frame it closes, up to its start size.
         boxCol.offset -= new Vector2(0f, 0.1f);
         boxCol.size -= new Vector2(0f, 0.15f);
     }
 
     void CloseCollider()
     {
-        boxCol.offset += new Vector2(0f, 0.1f);
-        boxCol.size += new Vector2(0f, 0.15f);
+        boxCol.offset = new Vector2(boxCol.offset.x, System.Math.Min(boxCol.offset.y + 0.1f, coloffset.y));
+        boxCol.size = new Vector2(boxCol.size.x, System.Math.Min(boxCol.size.y + 0.15f, colsize.y));
     }
 
     void OpenDoor()
@@ -167,12 +170,12 @@ public class DoorButton : MonoBehaviour
             if (door3.localScale.y < startscale)
                 door3.localScale += new Vector3(0f, 0.05f, 0f);
             else if (door3.position.y < dr3pos)
-                door3.Translate(new Vector3(0f, 0.5f, 0f));
+                door3.Translate(new Vector3(0f, System.Math.Min(0.5f, dr3pos - door3.position.y), 0f));
         }
 
-        // Re-arming needs door3 to land on its start y exactly; the 0.5 steps are not clamped, so
-        // an overshoot would leave the button inactive.
-        if (door3.position.y == dr3pos)
+        // Re-arming needs door3 back at its start y; its last step is cut short so it doesn't
+        // overshoot.
+        if (door3.position.y >= dr3pos)
         {
             timer = timerTime;
             buttonActive = true;

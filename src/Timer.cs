@@ -53,12 +53,12 @@ public class Timer : MonoBehaviour{
             txt2 = GameObject.Find("textTimer2").gameObject.GetComponent<Text>();
         // Any lives left moves the timer panel to its closed x of 10, the same spot Close slides
         // it to.
-        if (PlayerPrefs.GetInt("Lives") != 0)
+        if (PlayerPrefs.GetInt("Lives") != 0 && CloseTimer)
             CloseTimer.transform.localPosition = new Vector3(10, CloseTimer.transform.localPosition.y, CloseTimer.transform.localPosition.z);
         if (txtlives)
             txtlives.text = CurrentLives().ToString();
         if (txtlives2)
-            txtlives2.text = txtlives.text;
+            txtlives2.text = CurrentLives().ToString();
         StartCoroutine(Restore());
         StartCoroutine(Idle());
     }
@@ -124,11 +124,11 @@ public class Timer : MonoBehaviour{
                     if (txtlives)
                         txtlives.text = maxlives.ToString();
                     if (txtlives2)
-                        txtlives2.text = txtlives.text;
+                        txtlives2.text = maxlives.ToString();
                     StartCoroutine(Close());
                     yield break;
                 }
-                else if (txtlives.text == maxlives.ToString())
+                else if (txtlives && txtlives.text == maxlives.ToString())
                 {
                     StartCoroutine(Close());
                     yield break;
@@ -166,7 +166,7 @@ public class Timer : MonoBehaviour{
 
     IEnumerator Close(){
         int speed = 20;
-        while (true){
+        while (CloseTimer){
             // Slides right at 20 units per second and clamps at x 10.
             if (CloseTimer.transform.localPosition.x + speed * Time.deltaTime > 10){
                 CloseTimer.transform.localPosition = new Vector3(10, CloseTimer.transform.localPosition.y, CloseTimer.transform.localPosition.z);

@@ -112,7 +112,7 @@ public class HazardTests {
 		Transform[] parts = new Transform[3];
 		for (int i = 0; i < 3; i++) {
 			parts [i] = Scenes.Make ("door" + (i + 1), all.transform).transform;
-			parts [i].localPosition = new Vector3 (0f, 6f - 2f * i, 0f);
+			parts [i].localPosition = new Vector3 (0f, (2 - i) * 2f + 0.2f, 0f);
 		}
 		Transform light = Scenes.Make ("wall_point_light3", all.transform).transform;
 		Engine.Frame ();
@@ -134,10 +134,14 @@ public class HazardTests {
 			Scenes.Frames (100);
 			Assert.Equal (0f, cap.localPosition.y);
 			Assert.Equal (1.5f, light.localPosition.z);
+			// door3's 0.5 steps from 0.2 come back just short of it; it lands on it and re-arms.
 			for (int i = 0; i < 3; i++) {
-				Assert.Equal (6f - 2f * i, parts [i].position.y);
+				Assert.Equal ((2 - i) * 2f + 0.2f, parts [i].position.y, 4);
 				Assert.Equal (1f, parts [i].localScale.y, 4);
 			}
+			// The collider is back at its start size however many frames the closing took.
+			Assert.Equal (new Vector2 (0f, 0f), all.offset);
+			Assert.Equal (new Vector2 (1f, 1f), all.size);
 		}
 	}
 

@@ -32,6 +32,19 @@ public class LivesTests {
 		Scenes.Open (scene);
 	}
 
+	// A scene with the Timer and its idle skin but only the given labels, started as the game first is,
+	// with no lives labels from an earlier scene.
+	static void Bare (params string[] labels) {
+		Engine.Reset ();
+		Timer.txtlives = Timer.txtlives2 = null;
+		Scenes.Make<Timer> ("Timer");
+		Scenes.Make<Animator> ("Skin1-2");
+		foreach (string label in labels) {
+			Scenes.Make<Text> (label);
+		}
+		Engine.Frame ();
+	}
+
 	static string Text (string name) {
 		return GameObject.Find (name).GetComponent<Text> ().text;
 	}
@@ -68,6 +81,10 @@ public class LivesTests {
 		Assert.Equal (0, PlayerPrefs.GetInt ("Lives"));
 		Assert.Equal ("0", Text ("textLives2"));
 		Assert.Equal (-300f, PanelX ());
+		// Without the timer panel or the first lives label.
+		PlayerPrefs.SetInt ("Lives", 3);
+		Bare ("textLives2");
+		Assert.Equal ("3", Text ("textLives2"));
 
 		PlayerPrefs.DeleteAll ();
 		PlayerPrefs.SetInt ("Lives", 1);
@@ -83,6 +100,10 @@ public class LivesTests {
 		Assert.Equal (Text ("textTimer"), Text ("textTimer2"));
 		Assert.Equal ("0", Text ("textLives"));
 		Assert.Equal (-300f, PanelX ());
+		// Without the lives labels and the panel, the countdown runs, and the refill comes with only the
+		// second label.
+		Bare ("textTimer");
+		Assert.Contains (Text ("textTimer"), new[] { "01:30", "01:29" });
 
 		Open ("UI_home", 0, -5);
 		Engine.Frame ();
@@ -93,6 +114,9 @@ public class LivesTests {
 			Engine.Frame ();
 		}
 		Assert.Equal (10f, PanelX ());
+		PlayerPrefs.SetInt ("Lives", 0);
+		Bare ("textLives2");
+		Assert.Equal ("5", Text ("textLives2"));
 	}
 
 	[Fact]
