@@ -245,8 +245,8 @@ public class ButtonNextWorld : MonoBehaviour
 
         Dictionary<string, string> world = new Dictionary<string, string>
         {
-            { "ThisWorld", w.ToString()},
-            { "NextWorld", level.ToString() }
+            { "ThisWorld", PlayerPrefs.GetString("world")},
+            { "NextWorld", w.ToString() }
         };
 
         AnalyticsInit.LogEvent("World_Changed", world);

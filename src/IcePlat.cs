@@ -104,7 +104,8 @@ public class IcePlat : MonoBehaviour
                             Color c = col.color;
                             if (ttt4>0)
                             {
-                                ttt4 -= Time.deltaTime;
+                                if (child2 == child.GetChild(0))
+                                    ttt4 -= Time.deltaTime;
                                 c.a = 1;
                                 col.color = c;
                             }
@@ -150,6 +151,7 @@ public class IcePlat : MonoBehaviour
                                     ttt4 = 0.2f;
                                     timer = 0.8f;
                                     ice = false;
+                                    end = false;
 
                                 }
                             }

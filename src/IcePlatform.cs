@@ -392,7 +392,8 @@ public class IcePlatform : MonoBehaviour
                 }
                 if (timer3 > 0)
                 {
-                    timer3 -= Time.deltaTime;
+                    if (child.name == "st2")
+                        timer3 -= Time.deltaTime;
                 }
                 else
                 {
@@ -414,7 +415,8 @@ public class IcePlatform : MonoBehaviour
                             c = sprite3[i].color;
                             if (timer4 > 0)
                             {
-                                timer4 -= Time.deltaTime;
+                                if (i == 0)
+                                    timer4 -= Time.deltaTime;
                                 c.a = 1;
                                 sprite3[i].color = c;
                             }
@@ -426,7 +428,8 @@ public class IcePlatform : MonoBehaviour
 
                                 for (int j = 0; j < t3.Length; j++)
                                 {
-                                    t3[j].Translate(new Vector2(0, -speed[j]));
+                                    if (i == 0)
+                                        t3[j].Translate(new Vector2(0, -speed[j]));
                                 }
 
                                 if (c.a > 0)

@@ -15,9 +15,10 @@ public class Money : MonoBehaviour {
 			if (SoundManager.Coin!=null) {
 				SoundManager.Coin.Play ();
 			}
-			// Destroy takes effect at the end of the frame, so the particle child is still turned
-			// on and the score still counted.
+			// Destroy takes effect at the end of the frame, so the score is still counted; the
+			// particle child is let go first so it stays to play.
 			Destroy (gameObject);
+			particleSystem.transform.SetParent (null);
 			particleSystem.SetActive (true);
 			Hero.Score++;
 		}

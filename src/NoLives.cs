@@ -21,8 +21,6 @@ public class NoLives : MonoBehaviour {
 		scale = scPopUp.transform.localScale;
 		noLivesTxt = GameObject.Find ("YouDontHave").GetComponent<Text>();
 		adsText = GameObject.Find ("AdsText").GetComponent<Text>();
-		// Shows how many lives a completed video would add.
-		adsText.text = "+" + (Timer.maxlives - Timer.CurrentLives ());
 		popUpcanv.SetActive (false);
 		if (SceneManager.GetActiveScene().name == "UI_home") {
 			return; //the popup doesnt't appear in the menu
@@ -37,6 +35,8 @@ public class NoLives : MonoBehaviour {
 			return;
 		}
 		popUpcanv.SetActive (true);
+		// Shows how many lives a completed video would add.
+		adsText.text = "+" + (Timer.maxlives - Timer.CurrentLives ());
 		if (Timer.CurrentLives () > 0) {
 			noLivesTxt.text = "Restore lives?";
 		}
@@ -85,7 +85,7 @@ public class NoLives : MonoBehaviour {
 		//from 0 to max size
 		if (scPopUp.transform.localScale.x < scale.y*growSize && one) {
 			// Snaps to 1.2 times the base scale when the next step would pass it.
-			if (scPopUp.transform.localScale.x + 3f * Time.deltaTime > (3 * Time.deltaTime + scale.x)*growSize) { //the last increase of scale to its maximum size
+			if (scPopUp.transform.localScale.x + 3f * Time.deltaTime > scale.x*growSize) { //the last increase of scale to its maximum size
 				scPopUp.transform.localScale = scale * growSize;
 			}
 			else {

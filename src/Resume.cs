@@ -86,7 +86,7 @@ public class Resume : MonoBehaviour {
         {
             // Uses unscaled time because timeScale is still zero here; timeScale returns to 1 only
             // once the panel passes y 420.
-            if (pausecanv.transform.localPosition.y - spd * Time.unscaledDeltaTime > 420){
+            if (pausecanv.transform.localPosition.y + spd * Time.unscaledDeltaTime > 420){
                 pausecanv.transform.localPosition = new Vector3(pausecanv.transform.localPosition.x, 420, pausecanv.transform.localPosition.z);
                 Time.timeScale = 1;
                 pausecanv.SetActive(false);

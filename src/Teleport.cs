@@ -33,7 +33,7 @@ public class Teleport : MonoBehaviour {
             // Multiplies the current scale, so entering again before shrinking finishes makes it
             // larger still.
             gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x * 1.25f, gameObject.transform.localScale.y * 1.25f, gameObject.transform.localScale.z);
-            exitPoint.localScale = new Vector3(gameObject.transform.localScale.x * 1.25f, gameObject.transform.localScale.y * 1.25f, gameObject.transform.localScale.z);
+            exitPoint.localScale = new Vector3(exitPoint.localScale.x * 1.25f, exitPoint.localScale.y * 1.25f, exitPoint.localScale.z);
             // Cleared on entry and every stay frame so the player cannot count as grounded while
             // inside the teleporter.
             Hero.Grounded = false;

@@ -228,7 +228,7 @@ public class HazardTests {
 		Assert.False (box.enabled);
 		Scenes.Frames (140);
 		Assert.False (box.enabled);
-		Scenes.Frames (60);
+		Scenes.Frames (70);
 		Assert.Single (bricks, b => b.activeSelf);
 		Assert.True (box.enabled);
 	}
