@@ -108,7 +108,7 @@ public class ButtonNextWorld : MonoBehaviour
         for (int i = 0; i < backGround.Length; i++)
             backGround[i].SetActive(false);
         // World 1 maps to index 0; a world outside 1 to 4 would go out of range.
-        backGround[System.Convert.ToInt32(world) - 1].SetActive(true);
+        backGround[world - 1].SetActive(true);
     }
 
     /// <summary>

@@ -85,7 +85,7 @@ public class MainCubeScript : MonoBehaviour {
 		}
 		// Orthographic size is half the view height in world units; this fixes the view width at
 		// 64 units. At 1080x1920 it gives 64/1080*1920/2 ≈ 56.9.
-		float f = 64/(float)Screen.width*(float)Screen.height/2;
+		float f = 64/(float)Screen.width*Screen.height/2;
 		Debug.Log (f + "SIZEEEEEEEEEEEEE");
 		Camera.main.orthographicSize = f;
 		Vector3 camminpoint = cam.ScreenToWorldPoint (new Vector2 (0, 0));

@@ -29,12 +29,10 @@ public class Resume : MonoBehaviour {
 
     public void OnClick()
     {
-        Dictionary<string, string> par;
         Dictionary<string, string> parameters = new Dictionary<string, string>();
         parameters.Add("Level", MainCubeScript.levelName);
         parameters.Add("Time", Time.timeSinceLevelLoad.ToString());
-        par = parameters;
-        AnalyticsInit.LogEvent("Resume", par);
+        AnalyticsInit.LogEvent("Resume", parameters);
 
         // While move is true, Update runs MoveButton instead of the pause drop-in, so the two
         // slides never fight over the button.
@@ -68,7 +66,7 @@ public class Resume : MonoBehaviour {
                     btn.transform.localPosition -= new Vector3(0, PauseButton.speed, 0);
                     // Snaps to the pause position on overshoot; onpos then stops further steps
                     // until the next resume clears it.
-                    if (btn.transform.transform.localPosition.y < PauseButton.startpos.y) {
+                    if (btn.transform.localPosition.y < PauseButton.startpos.y) {
                         btn.transform.localPosition = PauseButton.startpos;
                         onpos = true;
                     }

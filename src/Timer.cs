@@ -109,7 +109,6 @@ public class Timer : MonoBehaviour{
             PlayerPrefs.SetInt("reshour", hour);
             PlayerPrefs.SetInt("resminute", minute);
             PlayerPrefs.SetInt("ressecond", second);
-            DateTime date = new DateTime(PlayerPrefs.GetInt("resyear"), PlayerPrefs.GetInt("resmonth"), PlayerPrefs.GetInt("resday"), PlayerPrefs.GetInt("reshour"), PlayerPrefs.GetInt("resminute"), PlayerPrefs.GetInt("ressecond"));
         }
     }
 
