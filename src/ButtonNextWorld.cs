@@ -14,7 +14,7 @@ public class ButtonNextWorld : MonoBehaviour
     int score, starscount;
     int world;
     int level;
-    float n;
+    float angle;
     Text w, moneyCount;
 
     GameObject[] backGround = new GameObject[4];
@@ -27,7 +27,7 @@ public class ButtonNextWorld : MonoBehaviour
 
         // The button's z rotation picks its role: 0 is the next-world arrow, 180 the
         // previous-world arrow.
-        n = this.gameObject.transform.rotation.eulerAngles.z;
+        angle = this.gameObject.transform.rotation.eulerAngles.z;
         moneyCount = GameObject.Find("MoneyCount").GetComponent<Text>();
         w = GameObject.Find("World").transform.GetChild(3).GetComponent<Text>();
         world = System.Convert.ToInt32(PlayerPrefs.GetString("world"));
@@ -41,7 +41,7 @@ public class ButtonNextWorld : MonoBehaviour
         }
         // Only the 0-rotation instance sets music and background, so two arrows in one scene don't
         // both do it.
-        if(n == 0)
+        if(angle == 0)
         {
             ChangeMusic(world);
             ChangeBackground(world);
@@ -232,24 +232,24 @@ public class ButtonNextWorld : MonoBehaviour
 
         int w = System.Convert.ToInt32(PlayerPrefs.GetString("world"));
         // The arrows stop at world 1 going back and world 4 going forward.
-        if (w == 1 && n == 180)
+        if (w == 1 && angle == 180)
             return;
 
-        if (w == 4 && n == 0)
+        if (w == 4 && angle == 0)
             return;
 
-        if(n == 0)
+        if(angle == 0)
             w += 1;
-        else if (n == 180)
+        else if (angle == 180)
             w -= 1;
 
-        Dictionary<string, string> world = new Dictionary<string, string>
+        Dictionary<string, string> data = new Dictionary<string, string>
         {
             { "ThisWorld", PlayerPrefs.GetString("world")},
             { "NextWorld", w.ToString() }
         };
 
-        AnalyticsInit.LogEvent("World_Changed", world);
+        AnalyticsInit.LogEvent("World_Changed", data);
 
         this.w.text = "World" + w.ToString();
         PlayerPrefs.SetString("world", w.ToString());

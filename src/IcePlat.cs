@@ -4,18 +4,18 @@ public class IcePlat : MonoBehaviour
 {
     private float k = 0.07f;
     private float icetimer;
-    private float tt = 0.1f;
-    private float ttt = 0.2f;
-    private float ttt3 = 0.4f;
-    private float ttt4 = 0.2f;
+    private float riseDelay = 0.1f;
+    private float breakDelay = 0.2f;
+    private float crackTime = 0.4f;
+    private float shardTime = 0.2f;
     public float timer = 0.8f;
     public float remembertcol = 2F; // need!
     private float timercol;
-    private bool iff;
+    private bool movingDown;
     private bool end;
     private Transform iceblock;
     private bool ice;
-    private float x;
+    private float alphaStep;
     private Vector3 startpos;
     private MainCubeScript Hero;
 
@@ -40,7 +40,7 @@ public class IcePlat : MonoBehaviour
             icetimer = timer;
             timercol = remembertcol;
             ice = true;
-            iff = false;
+            movingDown = false;
 
         }
 
@@ -50,13 +50,13 @@ public class IcePlat : MonoBehaviour
     {
         if (ice)
         {
-            if (tt > 0)
+            if (riseDelay > 0)
             {
-                tt -= Time.deltaTime;
+                riseDelay -= Time.deltaTime;
             }
-            if (ttt3 > 0)
+            if (crackTime > 0)
             {
-                ttt3 -= Time.deltaTime;
+                crackTime -= Time.deltaTime;
             }
             if (icetimer > 0)
             {
@@ -64,9 +64,9 @@ public class IcePlat : MonoBehaviour
             }
 
 
-            if (ttt > 0)
+            if (breakDelay > 0)
             {
-                ttt -= Time.deltaTime;
+                breakDelay -= Time.deltaTime;
             }
             else
             {
@@ -82,7 +82,7 @@ public class IcePlat : MonoBehaviour
                         {
                             SpriteRenderer col = child2.GetComponent<SpriteRenderer>();
                             Color c = col.color;
-                            if (ttt3 > 0)
+                            if (crackTime > 0)
                             {
 
                                 c.a = 1;
@@ -96,16 +96,16 @@ public class IcePlat : MonoBehaviour
                             }
                         }
                     }
-                    if (child.name == "st3"&& ttt3 < 0)
+                    if (child.name == "st3"&& crackTime < 0)
                     {
                         foreach (Transform child2 in child)
                         {
                             SpriteRenderer col = child2.GetComponent<SpriteRenderer>();
                             Color c = col.color;
-                            if (ttt4>0)
+                            if (shardTime>0)
                             {
                                 if (child2 == child.GetChild(0))
-                                    ttt4 -= Time.deltaTime;
+                                    shardTime -= Time.deltaTime;
                                 c.a = 1;
                                 col.color = c;
                             }
@@ -122,7 +122,7 @@ public class IcePlat : MonoBehaviour
                             }
 
                         }
-                        if (ttt4 <= 0)
+                        if (shardTime <= 0)
                         {
                             child.transform.Translate(new Vector2(0, -0.4f));
                             if (child.position.y < startpos.y - 15 && end)
@@ -131,24 +131,24 @@ public class IcePlat : MonoBehaviour
                                 {
                                     timercol -= Time.deltaTime;
                                 }
-                                else if(x< 1)
+                                else if(alphaStep< 1)
                                 {
-                                    x += 0.08f;
-                                    cM.a += x;
+                                    alphaStep += 0.08f;
+                                    cM.a += alphaStep;
                                     iceM.color = cM;
                                 }
                                 else
                                 {
-                                    x = 0;
+                                    alphaStep = 0;
                                     gameObject.transform.position = startpos;
                                     child.transform.position = startpos;
                                     cM.a = 1;
                                     iceM.color = cM;
                                     GetComponent<BoxCollider2D>().enabled = true;
-                                    tt = 0.1f;
-                                    ttt = 0.2f;
-                                    ttt3 = 0.4f;
-                                    ttt4 = 0.2f;
+                                    riseDelay = 0.1f;
+                                    breakDelay = 0.2f;
+                                    crackTime = 0.4f;
+                                    shardTime = 0.2f;
                                     timer = 0.8f;
                                     ice = false;
                                     end = false;
@@ -159,9 +159,9 @@ public class IcePlat : MonoBehaviour
                     }
                 }
             }
-            if (ttt3 > 0)
+            if (crackTime > 0)
             {
-                if (gameObject.transform.position.y < startpos.y+k&&!iff && tt<0)
+                if (gameObject.transform.position.y < startpos.y+k&&!movingDown && riseDelay<0)
                 {
                     gameObject.transform.position += new Vector3(0, k);
                 }
@@ -170,7 +170,7 @@ public class IcePlat : MonoBehaviour
             {
                 gameObject.transform.position = startpos;
             }
-            if (ttt4 < 0)
+            if (shardTime < 0)
             {
                 GetComponent<BoxCollider2D>().enabled = false;
             }

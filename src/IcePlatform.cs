@@ -38,7 +38,7 @@ public class IcePlatform : MonoBehaviour
     private Color c, c2, c1, c3;
 
     private BoxCollider2D boxcol;
-    private bool iff;
+    private bool movingDown;
     private bool end;
     private Transform iceblock;
     private float savetimer;
@@ -73,7 +73,7 @@ public class IcePlatform : MonoBehaviour
         govisible = false;
         boxcol = GetComponent<BoxCollider2D>();
         boxcol.enabled = false;
-        iff = false;
+        movingDown = false;
 
         foreach (Transform child in gameObject.transform)
         {
@@ -120,7 +120,7 @@ public class IcePlatform : MonoBehaviour
         if (col.gameObject.tag == "Player" && ice == false && Hero.Grounded)
         {
             ice = true;
-            iff = false;
+            movingDown = false;
         }
     }
     void OnCollisionExit2D(Collision2D col)
@@ -128,7 +128,7 @@ public class IcePlatform : MonoBehaviour
         if (col.gameObject.tag == "Player" && ice == false && Hero.Grounded)
         {
             ice = true;
-            iff = false;
+            movingDown = false;
         }
     }
 
@@ -289,18 +289,18 @@ public class IcePlatform : MonoBehaviour
 
     void MoveSt(Transform ice)
     {
-        if (ice.position.y < startpos.y + k * Time.deltaTime && !iff)
+        if (ice.position.y < startpos.y + k * Time.deltaTime && !movingDown)
         {
             // Плавное двежение по Y
             ice.position += new Vector3(0, (k / 2) * Time.deltaTime);
         }
-        else iff = true;
-        if (ice.position.y > startpos.y - k * Time.deltaTime && iff)
+        else movingDown = true;
+        if (ice.position.y > startpos.y - k * Time.deltaTime && movingDown)
         {
             // Плавное двежение по Y
             ice.position -= new Vector3(0, (k / 2) * Time.deltaTime);
         }
-        else iff = false;
+        else movingDown = false;
     }
 
     void PlaySound()

@@ -44,7 +44,7 @@ public class MainCubeScript : MonoBehaviour {
 	public GameObject fireEffect;
 	bool groundedSound = false;
 	bool goJump = false;
-	float n;
+	float bgStartHeight;
 	Vector2 camPausePoint;
 
 	void Start () {
@@ -468,12 +468,12 @@ public class MainCubeScript : MonoBehaviour {
 			return;
 		}
 		cam.transform.position = new Vector3 (cam.transform.position.x, f.y, cam.transform.position.z);
-		n = 7.5f;
+		bgStartHeight = 7.5f;
 		// The background starts moving only once the camera is 7.5 above its start. It then moves
 		// at half the camera's rate for parallax and never goes below its start.
-		if (f.y > camstartpos.y + n) {
-			bg.transform.position = new Vector3 (bg.transform.position.x, (f.y + razn + n) * 0.5f, bg.transform.position.z);
-			if ((f.y + razn + n) * 0.5f < bgstartpos.y) {
+		if (f.y > camstartpos.y + bgStartHeight) {
+			bg.transform.position = new Vector3 (bg.transform.position.x, (f.y + razn + bgStartHeight) * 0.5f, bg.transform.position.z);
+			if ((f.y + razn + bgStartHeight) * 0.5f < bgstartpos.y) {
 				bg.transform.position = bgstartpos;
 			}
 		}

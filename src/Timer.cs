@@ -67,13 +67,13 @@ public class Timer : MonoBehaviour{
 
     public static void SetDateRestore(){
 
-        int temp = PlayerPrefs.GetInt("Lives");
-        temp--;
-        PlayerPrefs.SetInt("Lives", temp);
+        int lives = PlayerPrefs.GetInt("Lives");
+        lives--;
+        PlayerPrefs.SetInt("Lives", lives);
 
         // At zero lives, stores now plus time as separate fields; each unit carries into the next,
         // e.g. second 50 + 180 = 230 becomes minute +3, second 50.
-        if (temp <= 0){
+        if (lives <= 0){
             int second, minute, hour, day, month, year;
             second = DateTime.Now.Second + (int)time;
             minute = DateTime.Now.Minute;
@@ -184,18 +184,18 @@ public class Timer : MonoBehaviour{
         yield return null;
         anim = GameObject.Find("Skin1-2").GetComponentInChildren<Animator>();
         while(true){
-            // Integer Range excludes the top, so the wait is 14 to 39 seconds and temp is 2 to 4.
+            // Integer Range excludes the top, so the wait is 14 to 39 seconds and idle is 2 to 4.
             yield return new WaitForSeconds(UnityEngine.Random.Range(14, 40));
-            int temp = UnityEngine.Random.Range(2, 5);       // от 2 до 4, так и задумывалось!
+            int idle = UnityEngine.Random.Range(2, 5);       // от 2 до 4, так и задумывалось!
             // Avoids repeating the last idle: 2 becomes 3, 3 becomes 4, 4 becomes 3.
-            if (temp == prevAnimation){
-                if (temp != 4)
-                    temp++;
+            if (idle == prevAnimation){
+                if (idle != 4)
+                    idle++;
                 else
-                    temp = 3;
+                    idle = 3;
             }
-            anim.Play("idle"+temp);
-            prevAnimation = temp;
+            anim.Play("idle"+idle);
+            prevAnimation = idle;
         }
     }
 }
