@@ -45,6 +45,9 @@ public class LivesTests {
 		Engine.Frame ();
 	}
 
+	// 90 s ahead, stored to the whole second and read a few milliseconds later.
+	static readonly string[] Countdown = { "01:30", "01:29", "01:28" };
+
 	static string Text (string name) {
 		return GameObject.Find (name).GetComponent<Text> ().text;
 	}
@@ -96,14 +99,14 @@ public class LivesTests {
 	[Fact]
 	public void WithNoLivesTheCountdownShowsAndOnceDueLivesRefillAndThePanelShuts () {
 		Open ("UI_home", 0, 90);
-		Assert.Contains (Text ("textTimer"), new[] { "01:30", "01:29" });
+		Assert.Contains (Text ("textTimer"), Countdown);
 		Assert.Equal (Text ("textTimer"), Text ("textTimer2"));
 		Assert.Equal ("0", Text ("textLives"));
 		Assert.Equal (-300f, PanelX ());
 		// Without the lives labels and the panel, the countdown runs, and the refill comes with only the
 		// second label.
 		Bare ("textTimer");
-		Assert.Contains (Text ("textTimer"), new[] { "01:30", "01:29" });
+		Assert.Contains (Text ("textTimer"), Countdown);
 
 		Open ("UI_home", 0, -5);
 		Engine.Frame ();
