@@ -15,7 +15,7 @@ public class ButtonNextWorld : MonoBehaviour
     int world;
     int level;
     float angle;
-    Text w, moneyCount;
+    Text worldText, moneyCount;
 
     GameObject[] backGround = new GameObject[4];
     GameObject[] allLock = new GameObject[10];
@@ -29,9 +29,9 @@ public class ButtonNextWorld : MonoBehaviour
         // previous-world arrow.
         angle = this.gameObject.transform.rotation.eulerAngles.z;
         moneyCount = GameObject.Find("MoneyCount").GetComponent<Text>();
-        w = GameObject.Find("World").transform.GetChild(3).GetComponent<Text>();
+        worldText = GameObject.Find("World").transform.GetChild(3).GetComponent<Text>();
         world = System.Convert.ToInt32(PlayerPrefs.GetString("world"));
-        w.text = "World" + world;
+        worldText.text = "World" + world;
         int l = 0;
 
         foreach(Transform t in GameObject.Find("Bg").transform)
@@ -251,7 +251,7 @@ public class ButtonNextWorld : MonoBehaviour
 
         AnalyticsInit.LogEvent("World_Changed", data);
 
-        this.w.text = "World" + w.ToString();
+        worldText.text = "World" + w.ToString();
         PlayerPrefs.SetString("world", w.ToString());
         LoadButtons();
         ChangeMusic(w);
